@@ -412,7 +412,7 @@ namespace Gravity
             } else {
                 Module1.audessusraquette = false;
             }
-            if (Module1.audessusraquette & ((block.Top + Module1.speed) > (raquette.Top - block.Height) & ((block.Left > (raquette.Left - block.Width)) & (block.Left < (raquette.Left + raquette.Width))))) {
+            if (Module1.audessusraquette && block.Top + Module1.speed > raquette.Top - block.Height && block.Left > raquette.Left - block.Width && block.Left < raquette.Left + raquette.Width) {
                 block.Top = raquette.Top - block.Height;
                 falling.Enabled = false;
                 Module1.las = 0;
@@ -426,41 +426,41 @@ namespace Gravity
                 double blockCenter = block.Left + block.Width / 2D;
                 Module1.deviation = new decimal((raquetteCenter - blockCenter) / (block.Width / 2D + raquette.Width / 2D));
             } else if (Module1.fallingwithdeviation) {
-                Module1.deviationdegree = Convert.ToInt32(decimal.Multiply(Module1.deviation, new decimal(Module1.speed)));
-                if (block.Left - Module1.deviationdegree <= 0 & !Module1.rebondgauche) {
+                Module1.deviationdegree = Convert.ToInt32(Module1.deviation * Module1.speed);
+                if (block.Left - Module1.deviationdegree <= 0 && !Module1.rebondgauche) {
                     block.Left = 0;
                     Module1.rebondgauche = true;
                 }
-                if (block.Left + block.Width - Module1.deviationdegree >= this.Width & !Module1.rebonddroite) {
-                    block.Left = (checked((this.Width - block.Width) - 6));
+                if (block.Left + block.Width - Module1.deviationdegree >= this.Width && !Module1.rebonddroite) {
+                    block.Left = checked(this.Width - block.Width - 6);
                     Module1.rebonddroite = true;
                 }
                 if (Module1.las > 0) {
                     VBMath.Randomize();
                     Module1.i = new decimal(VBMath.Rnd());
                     Label1.Text = Conversions.ToString(Module1.i);
-                    if (Convert.ToDouble(Module1.i) >= 0.5) {
-                        Module1.deviationdegree = (6);
-                        Label2.Text = (Conversions.ToString(Module1.las));
+                    if (Module1.i >= 0.5M) {
+                        Module1.deviationdegree = 6;
+                        Label2.Text = Conversions.ToString(Module1.las);
                         if (block.Left - Module1.deviationdegree <= 0) {
                             block.Left = 0;
                         }
                         if (block.Left + block.Width - Module1.deviationdegree >= this.Width) {
-                            block.Left = (checked((this.Width - block.Width) - 6));
+                            block.Left = checked(this.Width - block.Width - 6);
                         }
                     } else {
-                        Module1.deviationdegree = (-6);
-                        Label2.Text = (Conversions.ToString(Module1.las));
+                        Module1.deviationdegree = -6;
+                        Label2.Text = Conversions.ToString(Module1.las);
                         if (block.Left - Module1.deviationdegree <= 0) {
                             block.Left = 0;
                         }
                         if (block.Left + block.Width - Module1.deviationdegree >= this.Width) {
-                            block.Left = (checked((this.Width - block.Width) - 6));
+                            block.Left = checked(this.Width - block.Width - 6);
                         }
                     }
                 }
-                if (Module1.rebondgauche | Module1.rebonddroite) {
-                    Module1.deviationdegree = 0 - Module1.deviationdegree;
+                if (Module1.rebondgauche || Module1.rebonddroite) {
+                    Module1.deviationdegree = -Module1.deviationdegree;
                 }
                 block.Left -= Module1.deviationdegree;
                 if (Module1.las > 1) {
@@ -468,7 +468,7 @@ namespace Gravity
                         block.Left = 0;
                     }
                     if (block.Left + block.Width - Module1.deviationdegree >= this.Width) {
-                        block.Left = (checked((this.Width - block.Width) - 6));
+                        block.Left = checked(this.Width - block.Width - 6);
                     }
                 }
                 block.Top += Module1.speed;
@@ -485,7 +485,7 @@ namespace Gravity
                 Timer1.Enabled = false;
                 block.Left = 281;
                 block.Top = 8;
-                Interaction.MsgBox(("Oh... you've done only " + Label4.Text) + "... that's poor, I really thought you could do better : you should try again !", MsgBoxStyle.OkOnly, null);
+                Interaction.MsgBox("Oh... you've done only " + Label4.Text + "... that's poor, I really thought you could do better : you should try again !", MsgBoxStyle.OkOnly, null);
                 Module1.time = decimal.Zero;
                 Label4.Text = Conversions.ToString(Module1.time);
                 Button1.Visible = true;
@@ -495,43 +495,43 @@ namespace Gravity
 
         private void climbing_Tick(object sender, EventArgs e) {
             if (block.Top - Module1.speed <= 0) {
-                block.Top = (0);
+                block.Top = 0;
                 climbing.Enabled = false;
                 falling.Enabled = true;
                 Module1.fallingwithdeviation = true;
             } else {
-                Module1.deviationdegree = Convert.ToInt32(decimal.Multiply(Module1.deviation, new decimal(Module1.speed)));
-                if (block.Left - Module1.deviationdegree <= 0 & !Module1.rebondgauche) {
+                Module1.deviationdegree = Convert.ToInt32(Module1.deviation * Module1.speed);
+                if (block.Left - Module1.deviationdegree <= 0 && !Module1.rebondgauche) {
                     block.Left = 0;
                     Module1.rebondgauche = true;
                 }
-                if (block.Left + block.Width - Module1.deviationdegree >= this.Width & !Module1.rebonddroite) {
-                    block.Left = (checked((this.Width - block.Width) - 6));
+                if (block.Left + block.Width - Module1.deviationdegree >= this.Width && !Module1.rebonddroite) {
+                    block.Left = checked(this.Width - block.Width - 6);
                     Module1.rebonddroite = true;
                 }
-                if (Module1.deviationdegree == (0)) {
-                    Module1.las = (checked(Module1.las + 1));
-                    Label2.Text = (Conversions.ToString(Module1.las));
+                if (Module1.deviationdegree == 0) {
+                    Module1.las = checked(Module1.las + 1);
+                    Label2.Text = Conversions.ToString(Module1.las);
                 }
                 block.Top -= Module1.speed;
-                if (Module1.rebondgauche | Module1.rebonddroite) {
-                    Module1.deviationdegree = 0 - Module1.deviationdegree;
+                if (Module1.rebondgauche || Module1.rebonddroite) {
+                    Module1.deviationdegree = -Module1.deviationdegree;
                 }
                 block.Left -= Module1.deviationdegree;
             }
         }
 
         private void limiter_Tick(object sender, EventArgs e) {
-            Module1.speed = (checked(Module1.speed + 1));
-            Label3.Text = (Conversions.ToString(Module1.speed));
+            Module1.speed = checked(Module1.speed + 1);
+            Label3.Text = Conversions.ToString(Module1.speed);
         }
 
         private void Label1_Click(object sender, EventArgs e) {
         }
 
         private void Timer1_Tick(object sender, EventArgs e) {
-            Module1.time = new decimal(Convert.ToDouble(Module1.time) + Convert.ToDouble(Timer1.Interval) / 100D);
-            Label4.Text = (Conversions.ToString(Module1.time));
+            Module1.time = new decimal(Convert.ToDouble(Module1.time) + Timer1.Interval / 100D);
+            Label4.Text = Conversions.ToString(Module1.time);
         }
 
         private void block_Click(object sender, EventArgs e) {
@@ -542,7 +542,7 @@ namespace Gravity
 
         private void slider_ValueChanged(object sender, EventArgs e) {
             raquette.Left = slider.Value;
-            Label1.Text = (Conversions.ToString(Module1.deviationdegree));
+            Label1.Text = Conversions.ToString(Module1.deviationdegree);
         }
 
         private void Button1_Click(object sender, EventArgs e) {
