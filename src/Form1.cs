@@ -14,8 +14,8 @@ namespace Gravity
         public static int speed = 5;
         public static bool audessusraquette = true;
         public static decimal deviation;
-        public static decimal i = decimal.Zero;
-        public static int las = 0;
+        public static decimal randomnumber = decimal.Zero;
+        public static int straightclimbs = 0;
         public static decimal time = decimal.Zero;
         public static bool rebondgauche = false;
         public static bool rebonddroite = false;
@@ -80,11 +80,11 @@ namespace Gravity
             [MethodImpl(MethodImplOptions.Synchronized)]
             set {
                 if (_raquette != null) {
-                    _raquette.Click -= raquette_Click_1;
+                    _raquette.Click -= raquette_Click;
                 }
                 _raquette = value;
                 if (_raquette != null) {
-                    _raquette.Click += raquette_Click_1;
+                    _raquette.Click += raquette_Click;
                 }
             }
         }
@@ -415,7 +415,7 @@ namespace Gravity
             if (Module1.audessusraquette && block.Top + Module1.speed > raquette.Top - block.Height && block.Left > raquette.Left - block.Width && block.Left < raquette.Left + raquette.Width) {
                 block.Top = raquette.Top - block.Height;
                 falling.Enabled = false;
-                Module1.las = 0;
+                Module1.straightclimbs = 0;
                 Timer1.Enabled = true;
                 climbing.Enabled = true;
                 limiter.Enabled = true;
@@ -435,13 +435,13 @@ namespace Gravity
                     block.Left = checked(this.Width - block.Width - 6);
                     Module1.rebonddroite = true;
                 }
-                if (Module1.las > 0) {
+                if (Module1.straightclimbs > 0) {
                     VBMath.Randomize();
-                    Module1.i = new decimal(VBMath.Rnd());
-                    Label1.Text = Conversions.ToString(Module1.i);
-                    if (Module1.i >= 0.5M) {
+                    Module1.randomnumber = new decimal(VBMath.Rnd());
+                    Label1.Text = Conversions.ToString(Module1.randomnumber);
+                    if (Module1.randomnumber >= 0.5M) {
                         Module1.deviationdegree = 6;
-                        Label2.Text = Conversions.ToString(Module1.las);
+                        Label2.Text = Conversions.ToString(Module1.straightclimbs);
                         if (block.Left - Module1.deviationdegree <= 0) {
                             block.Left = 0;
                         }
@@ -450,7 +450,7 @@ namespace Gravity
                         }
                     } else {
                         Module1.deviationdegree = -6;
-                        Label2.Text = Conversions.ToString(Module1.las);
+                        Label2.Text = Conversions.ToString(Module1.straightclimbs);
                         if (block.Left - Module1.deviationdegree <= 0) {
                             block.Left = 0;
                         }
@@ -463,7 +463,7 @@ namespace Gravity
                     Module1.deviationdegree = -Module1.deviationdegree;
                 }
                 block.Left -= Module1.deviationdegree;
-                if (Module1.las > 1) {
+                if (Module1.straightclimbs > 1) {
                     if (block.Left - Module1.deviationdegree <= 0) {
                         block.Left = 0;
                     }
@@ -510,8 +510,8 @@ namespace Gravity
                     Module1.rebonddroite = true;
                 }
                 if (Module1.deviationdegree == 0) {
-                    Module1.las = checked(Module1.las + 1);
-                    Label2.Text = Conversions.ToString(Module1.las);
+                    Module1.straightclimbs = checked(Module1.straightclimbs + 1);
+                    Label2.Text = Conversions.ToString(Module1.straightclimbs);
                 }
                 block.Top -= Module1.speed;
                 if (Module1.rebondgauche || Module1.rebonddroite) {
@@ -537,7 +537,7 @@ namespace Gravity
         private void block_Click(object sender, EventArgs e) {
         }
 
-        private void raquette_Click_1(object sender, EventArgs e) {
+        private void raquette_Click(object sender, EventArgs e) {
         }
 
         private void slider_ValueChanged(object sender, EventArgs e) {

@@ -10,7 +10,7 @@ namespace Gravity.Tests {
 
         private static Form1 NewGame() {
             Module1.speed = 5;
-            Module1.las = 0;
+            Module1.straightclimbs = 0;
             Module1.time = decimal.Zero;
             Module1.deviation = decimal.Zero;
             Module1.rebondgauche = false;
@@ -156,13 +156,13 @@ namespace Gravity.Tests {
         }
 
         [Fact]
-        public void DeadCentreHitCountsLasThenFallsWithJolt() {
+        public void DeadCentreHitCountsStraightClimbsThenFallsWithJolt() {
             using (Form1 game = NewGame()) {
                 Aim(game, 0);
                 game.Button1.PerformClick();
                 PumpUntil(() => Module1.fallingwithdeviation);
-                Assert.True(Module1.las > 0);
-                Assert.Equal(Module1.las.ToString(), game.Label2.Text);
+                Assert.True(Module1.straightclimbs > 0);
+                Assert.Equal(Module1.straightclimbs.ToString(), game.Label2.Text);
                 int left = game.block.Left;
                 PumpUntil(() => game.block.Left != left);
                 Assert.Equal(0, (game.block.Left - left) % 6);
